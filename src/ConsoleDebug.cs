@@ -1,0 +1,12 @@
+using System;
+
+namespace LauncherBase
+{
+    public class ConsoleDebug
+    {
+        public static void WriteLine(string message)
+        {
+            Console.WriteLine(message);
+        }
+    }
+}
