@@ -52,21 +52,31 @@ namespace LauncherBase
             }
         }
 
-        public void OnlyCheckLauncherVersion()
+        // The patch API's launcher when its version is not this launcher's, else null.
+        LauncherInfo GetNewLauncher()
         {
             PridaliaApiResponse response = Request(LauncherConfig.PATCHAPI_URL);
             if (response != null && response.Result.Launcher != null && response.Result.Launcher.App_version != LauncherConfig.VERSION_TEXT)
             {
-                LauncherConfig.downloadData.file_url = response.Result.Launcher.File_url;
-                LauncherConfig.downloadData.file_list = response.Result.Launcher.File_list;
-                LauncherConfig.downloadData.app_version = response.Result.Launcher.App_version;
+                return response.Result.Launcher;
+            }
+            return null;
+        }
+
+        public void OnlyCheckLauncherVersion()
+        {
+            LauncherInfo launcher = GetNewLauncher();
+            if (launcher != null)
+            {
+                LauncherConfig.downloadData.file_url = launcher.File_url;
+                LauncherConfig.downloadData.file_list = launcher.File_list;
+                LauncherConfig.downloadData.app_version = launcher.App_version;
             }
         }
 
         public void CheckLauncherVersion()
         {
-            PridaliaApiResponse response = Request(LauncherConfig.PATCHAPI_URL);
-            if (response != null && response.Result.Launcher != null && response.Result.Launcher.App_version != LauncherConfig.VERSION_TEXT)
+            if (GetNewLauncher() != null)
             {
                 RegionManager.ErrorMessageBox(ERROR_TYPE.UPDATE_FILE_CORRUPTED);
                 MainLauncher.Instance.CloseLauncher();
