@@ -165,7 +165,7 @@ namespace LauncherBase
                 string stringLine;
                 while ((stringLine = sw.ReadLine()) != null)
                 {
-                    if (stringLine.Equals(ck.aib(1495863437)) && !platform_env.Equals(ck.aib(1495863515)) && !game_env.Equals(ck.aib(1495863449)))
+                    if (stringLine.Equals(ck.aib(1495863437)) && !platform_env.Equals(ck.aib(1495863515)) && game_env != ck.aib(1495863449))
                         unlimitclient = true;
                 }
             }

@@ -65,6 +65,7 @@ namespace LauncherBase
             byte[] source = Encoding.ASCII.GetBytes(input);
 
             byte[] hash = md5.ComputeHash(source);
+            md5.Dispose();
 
             for (int i = 0; i < hash.Length; i++)
             {
