@@ -12,9 +12,7 @@ namespace LauncherBase
         public MD5maker()
         {
             SetGuidSeed();
-            string logstr;
-            DateTime curTime = DateTime.Now;
-            logstr = guidseed + LauncherConfig.SALTKEY + curTime.Minute.ToString();
+            string logstr = guidseed + LauncherConfig.SALTKEY + DateTime.Now.Minute.ToString();
 
             StringBuilder sb = new StringBuilder();
             using (MD5 md5 = MD5.Create())

@@ -51,11 +51,9 @@ namespace LauncherBase
                 gameData.run.Add(i, _RUN.ready);
             }
 
-            var entryPath = Assembly.GetEntryAssembly().Location;
-            AppBase.appData.path = System.IO.Path.GetDirectoryName(entryPath);
+            AppBase.appData.path = System.IO.Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
 
 
-            var path = AppBase.appData.path;
             LauncherConfig.ReadConfigFile();
 
             InitRegedit();
@@ -86,9 +84,7 @@ namespace LauncherBase
         {
             try
             {
-                RegistryKey regKey;
-                string key = LauncherConfig.REG_LAUNCHER;
-                regKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(key, true);
+                RegistryKey regKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(LauncherConfig.REG_LAUNCHER, true);
                 if (regKey != null)
                 {
                     AppBase.appData.file = regKey.GetValue(ck.aib(1495864119)).ToString();
@@ -106,8 +102,7 @@ namespace LauncherBase
                 }
 
 
-                key = LauncherConfig.REG_GAME;
-                regKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(key, true);
+                regKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(LauncherConfig.REG_GAME, true);
                 if (regKey != null)
                 {
                     if (regKey.GetValue(ck.aib(1495865099)) != null)
@@ -131,8 +126,7 @@ namespace LauncherBase
                     StreamReader sw = new StreamReader(gameData.path + ck.aib(1495864625) + LauncherConfig.VERSION_PATH);
                     while (sw.Peek() >= 0)
                     {
-                        string v = sw.ReadLine().ToString();
-                        gameData.curVersion = v.Trim();
+                        gameData.curVersion = sw.ReadLine().Trim();
                     }
                     sw.Close();
                 }
@@ -164,8 +158,7 @@ namespace LauncherBase
                 StreamReader sw = new StreamReader(gameData.path + ck.aib(1495864625) + LauncherConfig.VERSION_PATH);
                 while (sw.Peek() >= 0)
                 {
-                    string v = sw.ReadLine().ToString();
-                    gameData.curVersion = v.Trim();
+                    gameData.curVersion = sw.ReadLine().Trim();
                 }
                 sw.Close();
             }
@@ -184,7 +177,7 @@ namespace LauncherBase
                 if (CheckStartGameRun(index))
                 {
                     gameData.run[index] = _RUN.running;
-                    LauncherConfig.PostMessage((IntPtr)LauncherConfig.HWND_BROADCAST, LauncherConfig.message_updateUI, (uint)0, (uint)0);
+                    LauncherConfig.PostMessage((IntPtr)LauncherConfig.HWND_BROADCAST, LauncherConfig.message_updateUI, 0, 0);
                 }
             }
             catch (Exception exception)
@@ -208,9 +201,7 @@ namespace LauncherBase
 
                 startParameters = string.Format(ck.aib(1495864052), md5maker.HashToken, md5maker.GuidSeed, (i + 1));
 
-                string key = LauncherConfig.REG_LAUNCHER;
-
-                RegistryKey regKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(key, true);
+                RegistryKey regKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(LauncherConfig.REG_LAUNCHER, true);
                 if (regKey != null)
                 {
                     regKey.SetValue(ck.aib(1495864065), gameData.dx11);
@@ -264,7 +255,7 @@ namespace LauncherBase
         {
             ConsoleDebug.WriteLine(ck.aib(1495863902) + i.ToString() + ck.aib(1495863823));
             gameData.run[i] = _RUN.ready;
-            LauncherConfig.PostMessage((IntPtr)LauncherConfig.HWND_BROADCAST, LauncherConfig.message_updateUI, (uint)0, (uint)0);
+            LauncherConfig.PostMessage((IntPtr)LauncherConfig.HWND_BROADCAST, LauncherConfig.message_updateUI, 0, 0);
         }
         public void GetHostAPI()
         {
