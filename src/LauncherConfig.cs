@@ -89,10 +89,10 @@ namespace LauncherBase
         }
         public static void SetPlatformEnv()
         {
-            using (StreamReader sw = new StreamReader(ENV_CONFIG_PATH))
+            using (StreamReader reader = new StreamReader(ENV_CONFIG_PATH))
             {
                 string s;
-                while ((s = sw.ReadLine()) != null)
+                while ((s = reader.ReadLine()) != null)
                 {
                     if (s.Contains(ck.aib(1495863572)))
                     {
@@ -111,10 +111,10 @@ namespace LauncherBase
         }
         public static void SetGameEnv()
         {
-            using (StreamReader sw = new StreamReader(ENV_CONFIG_PATH))
+            using (StreamReader reader = new StreamReader(ENV_CONFIG_PATH))
             {
                 string s;
-                while ((s = sw.ReadLine()) != null)
+                while ((s = reader.ReadLine()) != null)
                 {
                     if (s.Contains(ck.aib(1495864733)))
                     {
@@ -128,10 +128,10 @@ namespace LauncherBase
         }
         public static void SetOpenWeb()
         {
-            using (StreamReader sw = new StreamReader(ENV_CONFIG_PATH))
+            using (StreamReader reader = new StreamReader(ENV_CONFIG_PATH))
             {
                 string s;
-                while ((s = sw.ReadLine()) != null)
+                while ((s = reader.ReadLine()) != null)
                 {
                     if (s.Contains(ck.aib(1495863470)))
                     {
@@ -144,10 +144,10 @@ namespace LauncherBase
         }
         public static void SetSecurityPath()
         {
-            using (StreamReader sw = new StreamReader(ENV_CONFIG_PATH))
+            using (StreamReader reader = new StreamReader(ENV_CONFIG_PATH))
             {
                 string s;
-                while ((s = sw.ReadLine()) != null)
+                while ((s = reader.ReadLine()) != null)
                 {
                     if (s.Contains(ck.aib(1495863457)))
                     {
@@ -160,10 +160,10 @@ namespace LauncherBase
         }
         public static void SetUnlimitClient()
         {
-            using (StreamReader sw = new StreamReader(ENV_CONFIG_PATH))
+            using (StreamReader reader = new StreamReader(ENV_CONFIG_PATH))
             {
                 string stringLine;
-                while ((stringLine = sw.ReadLine()) != null)
+                while ((stringLine = reader.ReadLine()) != null)
                 {
                     if (stringLine.Equals(ck.aib(1495863437)) && !platform_env.Equals(ck.aib(1495863515)) && game_env != ck.aib(1495863449))
                         unlimitclient = true;
@@ -203,7 +203,7 @@ namespace LauncherBase
             }
             return ck.aib(1495864257);
         }
-        public static string GetWepPage()
+        public static string GetWebPage()
         {
             try
             {

@@ -12,12 +12,12 @@ namespace LauncherBase
         public MD5maker()
         {
             SetGuidSeed();
-            string logstr = guidseed + LauncherConfig.SALTKEY + DateTime.Now.Minute.ToString();
+            string hashInput = guidseed + LauncherConfig.SALTKEY + DateTime.Now.Minute.ToString();
 
             StringBuilder sb = new StringBuilder();
             using (MD5 md5 = MD5.Create())
             {
-                byte[] data = md5.ComputeHash(Encoding.UTF8.GetBytes(logstr));
+                byte[] data = md5.ComputeHash(Encoding.UTF8.GetBytes(hashInput));
                 for (int i = 0; i < data.Length; ++i)
                 {
                     sb.Append(data[i].ToString(ck.aib(1495864135)));

@@ -123,12 +123,12 @@ namespace LauncherBase
 
                 try
                 {
-                    StreamReader sw = new StreamReader(gameData.path + ck.aib(1495864625) + LauncherConfig.VERSION_PATH);
-                    while (sw.Peek() >= 0)
+                    StreamReader reader = new StreamReader(gameData.path + ck.aib(1495864625) + LauncherConfig.VERSION_PATH);
+                    while (reader.Peek() >= 0)
                     {
-                        gameData.curVersion = sw.ReadLine().Trim();
+                        gameData.curVersion = reader.ReadLine().Trim();
                     }
-                    sw.Close();
+                    reader.Close();
                 }
                 catch
                 {
@@ -155,12 +155,12 @@ namespace LauncherBase
         {
             try
             {
-                StreamReader sw = new StreamReader(gameData.path + ck.aib(1495864625) + LauncherConfig.VERSION_PATH);
-                while (sw.Peek() >= 0)
+                StreamReader reader = new StreamReader(gameData.path + ck.aib(1495864625) + LauncherConfig.VERSION_PATH);
+                while (reader.Peek() >= 0)
                 {
-                    gameData.curVersion = sw.ReadLine().Trim();
+                    gameData.curVersion = reader.ReadLine().Trim();
                 }
-                sw.Close();
+                reader.Close();
             }
             catch
             {
@@ -436,8 +436,8 @@ namespace LauncherBase
 
         void InitializeWebView()
         {
-            UpdateBase n = new UpdateBase();
-            if (n.ShowDialog() == true)
+            UpdateBase updateBase = new UpdateBase();
+            if (updateBase.ShowDialog() == true)
             {
                 System.Threading.Thread.Sleep(100);
                 RestartLauncher();
