@@ -5,12 +5,9 @@ namespace LauncherBase
 {
     public class AnotherException : Exception
     {
-        public int code;
-
         public AnotherException(int code, Exception inner, string text = null)
             : base(text ?? inner.Message, inner)
         {
-            this.code = code;
             Data["code"] = code.ToString();
         }
 
